@@ -153,6 +153,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 	
 	public virtual IEnumerator  touchManager()
 	{	
+		if (tmpDisableTap) yield break;
 		// Check touch/mouse inputs
 		if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Ended) 
 		{

@@ -128,12 +128,6 @@ public class gameManager : MonoBehaviour
             }//if
         }//if
 
-        else
-        {
-            //game is finished: keep finish time updated
-            gameFinishTime = Time.timeSinceLevelLoad;
-        }//else
-
         runGameClock();
         // A coroutine starts every frame, but the save flag means storage is written at most about
         // once every 10 seconds.
