@@ -33,27 +33,34 @@ public static class Host
 			}
 			string arg = args[++i];
 			Console.WriteLine("> " + verb + " " + arg);
-			switch (verb)
+			try
 			{
-				case "tap": Tap(arg); break;
-				case "touch": Touch(arg); break;
-				case "key": Key(arg); break;
-				case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
-				default:
-					Console.Error.WriteLine("unknown step '" + verb + "'");
-					return 2;
+				switch (verb)
+				{
+					case "tap": Tap(arg); break;
+					case "touch": Touch(arg); break;
+					case "key": Key(arg); break;
+					case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+					default: throw new ArgumentException("unknown step '" + verb + "'");
+				}
+			}
+			catch (Exception e) when (e is ArgumentException || e is FormatException)
+			{
+				Console.Error.WriteLine(e.Message);
+				return 2;
 			}
 		}
-		Show();
+		if (args[args.Length - 1] != "show") Show();
 		return PlayerLoop.exceptions == 0 ? 0 : 1;
 	}
 
-	/// <summary>Builds the scene afresh and runs its first 2 s.</summary>
-	public static void Start(string scene)
+	/// <summary>Builds the scene afresh, lets a caller change what was built, and runs its first 2 s.</summary>
+	public static void Start(string scene, Action setup = null)
 	{
 		PlayerLoop.Reset();
 		Scenes.Register();
 		PlayerLoop.LoadScene(scene);
+		if (setup != null) setup();
 		PlayerLoop.Run(2);
 	}
 
