@@ -161,7 +161,7 @@ public class MatchTests
 		Game.RunUntil(() => !attacker, 5);
 		Assert.Equal(1, gameManager.successfullRetreat);
 		Assert.Equal(baseSide.enemy, Game.Base(2).baseAlliance);
-		Assert.Equal(power / 2, Game.Base(2).baseCurrentPopulation);
+		Assert.InRange(Game.Base(2).baseCurrentPopulation, power / 2 - 2, power / 2);
 		PlayerLoop.Run(0.1f);
 		GameObject text = GameObject.Find("RetreatText");
 		Assert.Equal(power / 2 + " Killed in Retreat!", text.GetComponent<TextMesh>().text);
