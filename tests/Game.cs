@@ -69,11 +69,12 @@ public static class Game
 	}
 
 	/// <summary>Plays campaign level 1 to a win: 1 takes 2, then 2 takes the enemy's 3 and 1 the aerial 4.</summary>
-	public static void WinLevelOne()
+	public static void WinLevelOne(params object[] prefs)
 	{
-		Start("campaign_One_level_01", "tmpLevelGoldTime", 90);
+		Start("campaign_One_level_01", prefs.Concat(new object[] { "tmpLevelGoldTime", 90 }).ToArray());
 		Send(1, 2);
 		RunUntil(() => Base(2).baseAlliance == baseSide.captured, 15);
+		PlayerLoop.Run(1);
 		Send(2, 3);
 		Send(1, 4);
 		RunUntil(() => gameManager.GameIsFinished, 60);
