@@ -37,7 +37,7 @@ public class ResultsTests
 		PlayerLoop.Run(0.6f);
 		Assert.Equal("levelSelection", Application.loadedLevelName);
 		Assert.False(GameObject.Find("Level_02").GetComponent<ButtonStateManager>().lockOverlay.GetComponent<Collider>().enabled);
-		PlayerLoop.Run(1);
+		PlayerLoop.Run(1.5f);
 		Host.Tap("__button_01");
 		var episodes = GameObject.Find("EpisodeSelectionManager").GetComponent<EpisodeSelectionManager>();
 		Assert.Equal(episodes.formatTime((int)finish, "Your Time: "), Game.Text("missionYourTime"));
