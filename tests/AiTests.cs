@@ -45,7 +45,7 @@ public class AiTests
 		Assert.Equal("3 Wave to go", Game.Text("waveText"));
 		Game.RunUntil(() => GameObject.Find("sirenPlane(Clone)") != null, 40);
 		GameObject circle = GameObject.Find("waveCircle");
-		Assert.True(GameObject.FindGameObjectsWithTag("Base").Any(b => b.transform.position.x == circle.transform.position.x));
+		Assert.Contains(GameObject.FindGameObjectsWithTag("Base"), b => b.transform.position.x == circle.transform.position.x);
 		PlayerLoop.Run(0.1f);
 		Assert.Contains("[sound] sirenPlane(Clone) plays siren", Game.Printed());
 		Assert.Equal("2 Wave to go", Game.Text("waveText"));

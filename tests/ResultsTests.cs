@@ -77,7 +77,7 @@ public class ResultsTests
 		Assert.True(PlayerPrefs.HasKey("userExperience"));
 		Assert.Equal("Soldier [lvl 0]", PlayerPrefs.GetString("currentRank"));
 		Assert.False(PlayerPrefs.HasKey("playerLevelForCampaign_1"));
-		Assert.Empty(new[] { 1, 2, 3, 4, 5 }.Where(n => PlayerPrefs.HasKey("userRecord_Level_" + n + "_Campaign_1")));
+		Assert.DoesNotContain(new[] { 1, 2, 3, 4, 5 }, n => PlayerPrefs.HasKey("userRecord_Level_" + n + "_Campaign_1"));
 		Game.Clean();
 	}
 
