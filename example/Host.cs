@@ -6,6 +6,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Host
@@ -101,12 +102,14 @@ public static class Host
 		float x, y;
 		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 			return new Vector3(x, y, 0);
-		GameObject found = GameObject.Find(target);
-		if (found == null)
-			foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
-				if (t.name.StartsWith(target, StringComparison.Ordinal)) { found = t.gameObject; break; }
+		// Of several objects of that name, one that a tap can hit comes first.
+		var named = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
+			.Where(t => t.name.StartsWith(target, StringComparison.Ordinal))
+			.OrderBy(t => t.name == target ? 0 : 1)
+			.ThenBy(t => t.GetComponent<Collider>() != null && t.GetComponent<Collider>().enabled ? 0 : 1);
+		Transform found = named.FirstOrDefault();
 		if (found == null) throw new ArgumentException("no active object named " + target);
-		return new Vector3(found.transform.position.x, found.transform.position.z, 0);
+		return new Vector3(found.position.x, found.position.z, 0);
 	}
 
 	public static void Show()
