@@ -300,7 +300,7 @@ namespace UnityEngine
 		}
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation.eulerAngles = value; } }
+		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } }
 
 		public Vector3 forward
 		{

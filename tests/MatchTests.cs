@@ -5,8 +5,6 @@ using Xunit;
 
 public class MatchTests
 {
-	static GameObject Find(string prefix) { return Object.FindObjectsOfType(typeof(Transform)).Select(t => ((Transform)t).gameObject).FirstOrDefault(g => g.name.StartsWith(prefix)); }
-
 	[Fact]
 	public void TappingOwnBaseSelectsHalfThenAllAndATapInReachSendsThemAlongThePath()
 	{
