@@ -117,6 +117,7 @@ public static class Host
 		Console.WriteLine("== " + Application.loadedLevelName + ", level time " + Time.timeSinceLevelLoad.ToString("F2", CultureInfo.InvariantCulture) + " s");
 		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 		{
+			if (text.GetComponent<Renderer>() != null && !text.GetComponent<Renderer>().enabled) continue;
 			Transform parent = text.transform.parent;
 			Console.WriteLine("text " + text.name + (parent == null ? "" : " (" + parent.name + ")") + ": " + text.text);
 		}

@@ -126,6 +126,8 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1;
 		public bool ignoreListenerVolume;
+		public bool playOnAwake = true;
+		[NonSerialized] internal bool awoken;
 		[NonSerialized] AudioClip playing;
 		[NonSerialized] bool playingLoop;
 		[NonSerialized] double playingUntil;
@@ -133,6 +135,25 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return playing != null && enabled && (playingLoop || Time.realNow < playingUntil); }
+		}
+
+		/// <summary>Switched off, the source stops; switched on again, it plays on awake once more.</summary>
+		public override bool enabled
+		{
+			get { return base.enabled; }
+			set
+			{
+				bool was = base.enabled;
+				base.enabled = value;
+				if (!value) playing = null;
+				else if (!was && awoken && playOnAwake) Play();
+			}
+		}
+
+		internal void Wake()
+		{
+			awoken = true;
+			if (enabled && playOnAwake) Play();
 		}
 
 		public void Play()

@@ -261,6 +261,8 @@ namespace UnityEngine
 			if (!go || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToArray())
 			{
+				var a = c as AudioSource;
+				if (a != null && !a.awoken) a.Wake();
 				var b = c as MonoBehaviour;
 				if (b == null || b.awoken) continue;
 				b.awoken = true;

@@ -30,17 +30,19 @@ public class MenuTests
 	public void MusicPlayerIsMadeOnceKeptAcrossLoadsAndPlaysOnlyInMenus()
 	{
 		Game.Start("menu");
+		Assert.True(GameObject.Find("musicPlayerStatic").GetComponent<AudioSource>().isPlaying);
 		Game.Printed();
 		Host.Tap("10,10");
 		Assert.Equal("", Game.Printed());
 		Host.Tap("MenuButton_02");
 		Assert.Equal("skirmish-01", Application.loadedLevelName);
 		Assert.False(GameObject.Find("musicPlayerStatic").GetComponent<AudioSource>().enabled);
+		Assert.False(GameObject.Find("musicPlayerStatic").GetComponent<AudioSource>().isPlaying);
 		Host.Tap("pauseBtn");
 		Host.Tap("_menu");
 		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.Single(Object.FindObjectsOfType(typeof(musicPlayer)));
-		Assert.True(GameObject.Find("musicPlayerStatic").GetComponent<AudioSource>().enabled);
+		Assert.True(GameObject.Find("musicPlayerStatic").GetComponent<AudioSource>().isPlaying);
 		Game.Clean();
 	}
 
