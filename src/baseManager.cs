@@ -202,9 +202,8 @@ public class baseManager : MonoBehaviour
 
         foreach (var _element in allBasesInMap)
         {
-            // Awake gives names a random suffix from 1 to 999, so two bases of the same side and
-            // type can end up with the same name.
-            if (_element.name != name)
+            // Compared as objects: the random name suffix from Awake can repeat between bases.
+            if (_element != gameObject)
             {
                 node_id.Add(((baseManager)_element.GetComponent(typeof(baseManager))).nodeID);
             }
@@ -273,8 +272,7 @@ public class baseManager : MonoBehaviour
     //base sizes
     public virtual void manageBaseSizeBasedOnCapacity()
     {
-        // Capacity of 0 or less, or above 1000000, keeps the previous scale, and the correction
-        // below is then applied again to it.
+        // Capacity of 0 or less, or above 1000000, keeps the previous scale as it is.
         if (baseCapacity > 0 && baseCapacity <= 30)
         {
             transform.localScale = new Vector3(1.9f, 0.001f, 1.9f);
@@ -301,8 +299,12 @@ public class baseManager : MonoBehaviour
             populationCounter.transform.localScale = new Vector3(0.32f, 0.32f, 0.32f);
         }
 
-        // The scale correction multiplies every frame, so it builds up whenever no capacity band
-        // above was applied.
+        else
+        {
+            return;
+        }
+
+        // The scale correction applies to the band's scale set above.
         transform.localScale *= baseScaleCorrection;
 
     }

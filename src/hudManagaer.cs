@@ -41,9 +41,8 @@ public class hudManagaer : MonoBehaviour
         Time.timeScale = 1f;
         pausePlane.SetActive(false);
         AudioListener.volume = 1f;
-        // A missing "soundEnabled" key reads as 0, so sound starts off until the player turns it
-        // on once.
-        if (PlayerPrefs.GetInt("soundEnabled") == 1)
+        // A missing "soundEnabled" key reads as 1, so sound starts on as soundEnable does.
+        if (PlayerPrefs.GetInt("soundEnabled", 1) == 1)
         {
             soundEnable = true;
             musicPlayer.globalSoundPlayFlag = true;

@@ -258,7 +258,7 @@ public class troopMover : MonoBehaviour
 		// the retreat in the statistics.
 		if (((baseManager)_dest.GetComponent(typeof(baseManager))).goodRetreatBonus)
 		{
-			_attPower = (int)Mathf.Ceil((float)(_attPower / 2));
+			_attPower = (int)Mathf.Ceil((float)_attPower / 2);
 			gameManager.successfullRetreat++;
 			createRetreatTextMesh(_dest, _attPower);
 		}
@@ -360,11 +360,11 @@ public class troopMover : MonoBehaviour
 		}
 		if (troopAlliance == troopSide.player && baseAlliance == baseSide.captured && baseAppliance == baseType.ground && troopAppliance == troopType.aerial)
 		{
-			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)(troopPower / 2)));
+			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)troopPower / 2));
 		}
 		if (troopAlliance == troopSide.player && baseAlliance == baseSide.captured && baseAppliance == baseType.aerial && troopAppliance == troopType.ground)
 		{
-			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)(troopPower / 2)));
+			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)troopPower / 2));
 		}
 		if (troopAlliance == troopSide.player && baseAlliance == baseSide.captured && baseAppliance == baseType.aerial && troopAppliance == troopType.aerial)
 		{
@@ -472,11 +472,11 @@ public class troopMover : MonoBehaviour
 		}
 		if (troopAlliance == troopSide.enemy && baseAlliance == baseSide.enemy && baseAppliance == baseType.ground && troopAppliance == troopType.aerial)
 		{
-			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)(troopPower / 2)));
+			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)troopPower / 2));
 		}
 		if (troopAlliance == troopSide.enemy && baseAlliance == baseSide.enemy && baseAppliance == baseType.aerial && troopAppliance == troopType.ground)
 		{
-			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)(troopPower / 2)));
+			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)troopPower / 2));
 		}
 		if (troopAlliance == troopSide.enemy && baseAlliance == baseSide.enemy && baseAppliance == baseType.aerial && troopAppliance == troopType.aerial)
 		{
@@ -504,11 +504,11 @@ public class troopMover : MonoBehaviour
 		}
 		if (troopAlliance == troopSide.outlander && baseAlliance == baseSide.outlander && baseAppliance == baseType.ground && troopAppliance == troopType.aerial)
 		{
-			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)(troopPower / 2)));
+			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)troopPower / 2));
 		}
 		if (troopAlliance == troopSide.outlander && baseAlliance == baseSide.outlander && baseAppliance == baseType.aerial && troopAppliance == troopType.ground)
 		{
-			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)(troopPower / 2)));
+			((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation = (int)(((baseManager)destination.gameObject.GetComponent(typeof(baseManager))).baseCurrentPopulation + Mathf.Ceil((float)troopPower / 2));
 		}
 		if (troopAlliance == troopSide.outlander && baseAlliance == baseSide.outlander && baseAppliance == baseType.aerial && troopAppliance == troopType.aerial)
 		{

@@ -133,7 +133,7 @@ public class MatchTests
 		Game.RunUntil(() => flight.transform.position.x < -5.8f, 10);
 		int home = Game.Base(1).baseCurrentPopulation;
 		Game.RunUntil(() => Game.Troops(troopSide.player).Length == 0, 1);
-		Assert.InRange(Game.Base(1).baseCurrentPopulation - home, reinforcement / 2, reinforcement / 2 + 1);
+		Assert.InRange(Game.Base(1).baseCurrentPopulation - home, (reinforcement + 1) / 2, (reinforcement + 1) / 2 + 1);
 		Game.Clean();
 	}
 
@@ -159,10 +159,10 @@ public class MatchTests
 		Game.RunUntil(() => !attacker, 5);
 		Assert.Equal(1, gameManager.successfullRetreat);
 		Assert.Equal(baseSide.enemy, Game.Base(2).baseAlliance);
-		Assert.InRange(Game.Base(2).baseCurrentPopulation, power / 2 - 2, power / 2);
+		Assert.InRange(Game.Base(2).baseCurrentPopulation, (power + 1) / 2 - 2, (power + 1) / 2);
 		PlayerLoop.Run(0.1f);
 		GameObject text = GameObject.Find("RetreatText");
-		Assert.Equal(power / 2 + " Killed in Retreat!", text.GetComponent<TextMesh>().text);
+		Assert.Equal((power + 1) / 2 + " Killed in Retreat!", text.GetComponent<TextMesh>().text);
 		PlayerLoop.Run(3.2f);
 		Assert.True(text.transform.position.z > Game.Base(2).transform.position.z + 1.9f);
 		Assert.True(text.GetComponent<Renderer>().material.color.a < 0.2f);
