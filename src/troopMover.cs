@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class troopMover : MonoBehaviour
@@ -76,32 +75,17 @@ public class troopMover : MonoBehaviour
 	{
 		((TextMesh)troopNumberIndicator.GetComponent(typeof(TextMesh))).text = troopPower.ToString();
 		currentHeading = transform.forward;
-		if (troopAppliance == troopType.ground && (bool)(UnityEngine.Object)pathToFollow)
+		if (troopAppliance == troopType.ground && pathToFollow)
 		{
 			waypoints = new Transform[pathToFollow.childCount];
-			int num = 0;
-			System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(pathToFollow);
-			while (enumerator.MoveNext())
+			int waypointCount = 0;
+			foreach (Transform waypoint in pathToFollow)
 			{
-				object current = enumerator.Current;
-				// Non-Transform children are coerced through the UnityScript runtime before they
-				// are stored.
-				if (!(current is Transform))
-				{
-					current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
-				}
-
-				Transform transform = (Transform)current;
-				Transform[] array = waypoints;
-				int index = num;
-				num = num + 1;
-
-				array[index] = transform;
-				UnityRuntimeServices.Update(enumerator, transform);
+				waypoints[waypointCount++] = waypoint;
 			}
 			// With an empty path the component is disabled. Update and FixedUpdate then stop, so
 			// the troop never moves or arrives.
-			if (((System.Array)waypoints).Length <= 0)
+			if (waypoints.Length <= 0)
 			{
 				UnityEngine.Debug.Log("No waypoints on " + name);
 				enabled = false;
@@ -143,7 +127,7 @@ public class troopMover : MonoBehaviour
 		((TextMesh)troopNumberIndicator.GetComponent(typeof(TextMesh))).text = troopPower.ToString();
 		if (troopPower <= 0)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -172,7 +156,7 @@ public class troopMover : MonoBehaviour
 	{
 		if (activeToMove)
 		{
-			if (_type == troopType.ground && (bool)(UnityEngine.Object)pathToFollow)
+			if (_type == troopType.ground && pathToFollow)
 			{
 				moveDirection = waypoints[targetwaypoint].position - gameObject.transform.position;
 			}
@@ -195,10 +179,10 @@ public class troopMover : MonoBehaviour
 				// every heading lands in one of the 36 cells of a 6x6 sheet. For example, a yaw of
 				// 95 gives index 10.
 				index = (int)(1 + rotationDummy.transform.eulerAngles.y / 10);
-				int num = _xTiles * _yTiles;
+				int tileCount = _xTiles * _yTiles;
 				float x = 1.0f / _xTiles;
 				float y = 1.0f / _yTiles;
-				index %= num;
+				index %= tileCount;
 				size = new Vector2(x, y);
 				// The column comes from _xTiles and the row from _yTiles. This only matches the
 				// sheet layout while both counts are equal, as both callers pass 6 and 6.
@@ -211,17 +195,11 @@ public class troopMover : MonoBehaviour
 				// Height is pinned to a fixed value per unit type every physics step, so any
 				// vertical part of the move is discarded. This only happens while faceHeading is
 				// set.
-				float num2 = _yOffset;
 				Vector3 position = gameObject.transform.position;
-				float num3 = num2;
-
-				Vector3 vector = position;
-				vector.y = num3;
-				Vector3 vector2 = vector;
-
-				gameObject.transform.position = vector2;
+				position.y = _yOffset;
+				gameObject.transform.position = position;
 			}
-			if (_type == troopType.ground && (bool)(UnityEngine.Object)pathToFollow)
+			if (_type == troopType.ground && pathToFollow)
 			{
 				// Arrival is a radius test against waypointRadius (0.1), not an exact match.
 				if (!(Vector3.Distance(gameObject.transform.position, waypoints[targetwaypoint].position) > waypointRadius))
@@ -230,7 +208,7 @@ public class troopMover : MonoBehaviour
 					// After the last waypoint the troop unloads into the destination and is
 					// destroyed. The index reset only matters if that destroy is delayed to the
 					// end of the frame.
-					if (targetwaypoint >= ((System.Array)waypoints).Length)
+					if (targetwaypoint >= waypoints.Length)
 					{
 						targetwaypoint = 0;
 						unloadAndDestroy(destination.gameObject);
@@ -335,7 +313,7 @@ public class troopMover : MonoBehaviour
 			// Restyling reads the alliance that was just written, so it must run after the
 			// ownership change above.
 			updateBaseMaterial(_dest, ((baseManager)_dest.GetComponent(typeof(baseManager))).baseFortification);
-			UnityEngine.Object.Instantiate((UnityEngine.Object)baseCaptureFx, _dest.transform.position, _dest.transform.rotation);
+			Instantiate(baseCaptureFx, _dest.transform.position, _dest.transform.rotation);
 		}
 	}
 
@@ -547,7 +525,7 @@ public class troopMover : MonoBehaviour
 			resolvePostAttack(destination.gameObject, troopPower, 1, "Outlander", "Aerial");
 		}
 		// The troop is always removed after unloading, whatever branch ran.
-		UnityEngine.Object.Destroy((UnityEngine.Object)gameObject);
+		Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -556,9 +534,9 @@ public class troopMover : MonoBehaviour
 	/// </summary>
 	public virtual void createRetreatTextMesh(GameObject _targetBase, int _unitDestroyed)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)retreatFX, _targetBase.transform.position, Quaternion.Euler(90, 0, 0));
-		gameObject.name = "RetreatText";
-		((globalTextMeshManager)gameObject.GetComponent(typeof(globalTextMeshManager))).textOutput = _unitDestroyed + " Killed in Retreat!";
+		GameObject retreatText = (GameObject)Instantiate(retreatFX, _targetBase.transform.position, Quaternion.Euler(90, 0, 0));
+		retreatText.name = "RetreatText";
+		((globalTextMeshManager)retreatText.GetComponent(typeof(globalTextMeshManager))).textOutput = _unitDestroyed + " Killed in Retreat!";
 	}
 
 	/// <summary>
@@ -567,12 +545,12 @@ public class troopMover : MonoBehaviour
 	/// </summary>
 	public virtual Transform getPath(GameObject _end, GameObject _start)
 	{
-		int nodeID = ((baseManager)_start.GetComponent(typeof(baseManager))).nodeID;
-		int nodeID2 = ((baseManager)_end.GetComponent(typeof(baseManager))).nodeID;
+		int startNodeID = ((baseManager)_start.GetComponent(typeof(baseManager))).nodeID;
+		int endNodeID = ((baseManager)_end.GetComponent(typeof(baseManager))).nodeID;
 		Transform result = null;
 		for (int i = 0; i < ((baseManager)_start.GetComponent(typeof(baseManager))).pathsToNodesInReach.Length; i++)
 		{
-			if (((pathManager)((baseManager)_start.GetComponent(typeof(baseManager))).pathsToNodesInReach[i].GetComponent(typeof(pathManager))).fromNodeID == nodeID && ((pathManager)((baseManager)_start.GetComponent(typeof(baseManager))).pathsToNodesInReach[i].GetComponent(typeof(pathManager))).toNodeID == nodeID2)
+			if (((pathManager)((baseManager)_start.GetComponent(typeof(baseManager))).pathsToNodesInReach[i].GetComponent(typeof(pathManager))).fromNodeID == startNodeID && ((pathManager)((baseManager)_start.GetComponent(typeof(baseManager))).pathsToNodesInReach[i].GetComponent(typeof(pathManager))).toNodeID == endNodeID)
 			{
 				result = ((baseManager)_start.GetComponent(typeof(baseManager))).pathsToNodesInReach[i].transform;
 			}
@@ -590,123 +568,118 @@ public class troopMover : MonoBehaviour
 
 	/// <summary>
 	/// Material arrays hold ground styles at even slots and aerial styles at odd slots. Levels 1, 2
-	/// and 3 map to 0/1, 2/3 and 4/5. Any other level leaves num at 0, and a neutral base is not
-	/// restyled.
+	/// and 3 map to 0/1, 2/3 and 4/5. Any other level leaves materialIndex at 0, and a neutral base
+	/// is not restyled.
 	/// </summary>
 	public virtual void updateBaseMaterial(GameObject _targetBase, int _level)
 	{
 		baseSide baseAlliance = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).baseAlliance;
 		baseType baseAppliance = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).baseAppliance;
-		int num = default(int);
-		baseSide baseSide = baseAlliance;
-		if (baseSide == baseSide.captured)
+		int materialIndex = 0;
+		if (baseAlliance == baseSide.captured)
 		{
 			if (baseAppliance == baseType.ground)
 			{
 				if (_level == 1)
 				{
-					num = 0;
+					materialIndex = 0;
 				}
 				else if (_level == 2)
 				{
-					num = 2;
+					materialIndex = 2;
 				}
 				else if (_level == 3)
 				{
-					num = 4;
+					materialIndex = 4;
 				}
-				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).capturedBaseMeterial[num];
+				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).capturedBaseMeterial[materialIndex];
 			}
 			else
 			{
 				if (_level == 1)
 				{
-					num = 1;
+					materialIndex = 1;
 				}
 				else if (_level == 2)
 				{
-					num = 3;
+					materialIndex = 3;
 				}
 				else if (_level == 3)
 				{
-					num = 5;
+					materialIndex = 5;
 				}
-				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).capturedBaseMeterial[num];
+				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).capturedBaseMeterial[materialIndex];
 			}
 		}
-		else if (baseSide == baseSide.enemy)
+		else if (baseAlliance == baseSide.enemy)
 		{
 			if (baseAppliance == baseType.ground)
 			{
 				if (_level == 1)
 				{
-					num = 0;
+					materialIndex = 0;
 				}
 				else if (_level == 2)
 				{
-					num = 2;
+					materialIndex = 2;
 				}
 				else if (_level == 3)
 				{
-					num = 4;
+					materialIndex = 4;
 				}
-				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).enemyBaseMeterial[num];
+				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).enemyBaseMeterial[materialIndex];
 			}
 			else
 			{
 				if (_level == 1)
 				{
-					num = 1;
+					materialIndex = 1;
 				}
 				else if (_level == 2)
 				{
-					num = 3;
+					materialIndex = 3;
 				}
 				else if (_level == 3)
 				{
-					num = 5;
+					materialIndex = 5;
 				}
-				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).enemyBaseMeterial[num];
+				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).enemyBaseMeterial[materialIndex];
 			}
 		}
-		else if (baseSide == baseSide.outlander)
+		else if (baseAlliance == baseSide.outlander)
 		{
 			if (baseAppliance == baseType.ground)
 			{
 				if (_level == 1)
 				{
-					num = 0;
+					materialIndex = 0;
 				}
 				else if (_level == 2)
 				{
-					num = 2;
+					materialIndex = 2;
 				}
 				else if (_level == 3)
 				{
-					num = 4;
+					materialIndex = 4;
 				}
-				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).outlanderBaseMeterial[num];
+				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).outlanderBaseMeterial[materialIndex];
 			}
 			else
 			{
 				if (_level == 1)
 				{
-					num = 1;
+					materialIndex = 1;
 				}
 				else if (_level == 2)
 				{
-					num = 3;
+					materialIndex = 3;
 				}
 				else if (_level == 3)
 				{
-					num = 5;
+					materialIndex = 5;
 				}
-				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).outlanderBaseMeterial[num];
+				_targetBase.GetComponent<Renderer>().material = ((baseManager)_targetBase.GetComponent(typeof(baseManager))).outlanderBaseMeterial[materialIndex];
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

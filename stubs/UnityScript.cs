@@ -1,6 +1,5 @@
-// Stand-in for the UnityScript runtime (UnityScript.Lang.Array, UnityRuntimeServices) and for Boo's
-// Boo.Lang.Runtime.RuntimeServices.Coerce: the members the game's scripts call, written from their
-// callers. Neither is served by a package registry.
+// Stand-in for the UnityScript runtime's UnityScript.Lang.Array: the members the game's scripts
+// call, written from their callers. It is not served by a package registry.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,31 +24,10 @@ namespace UnityScript.Lang
 		public System.Array ToBuiltin(Type type)
 		{
 			System.Array result = System.Array.CreateInstance(type, items.Count);
-			for (int i = 0; i < items.Count; i++) result.SetValue(Boo.Lang.Runtime.RuntimeServices.Coerce(items[i], type), i);
+			for (int i = 0; i < items.Count; i++) result.SetValue(Convert.ChangeType(items[i], type), i);
 			return result;
 		}
 
 		public IEnumerator GetEnumerator() { return items.ToArray().GetEnumerator(); }
-	}
-
-	public static class UnityRuntimeServices
-	{
-		public static IEnumerator GetEnumerator(object obj) { return ((IEnumerable)obj).GetEnumerator(); }
-
-		/// <summary>Writes an item back into an enumerated collection; a Transform's children need nothing.</summary>
-		public static void Update(IEnumerator enumerator, object newValue) { }
-	}
-}
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		/// <summary>Converts a value to the type: as it is when it already is one, else by IConvertible.</summary>
-		public static object Coerce(object value, Type toType)
-		{
-			if (value == null || toType.IsInstanceOfType(value)) return value;
-			return Convert.ChangeType(value, toType);
-		}
 	}
 }
