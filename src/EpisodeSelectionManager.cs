@@ -27,7 +27,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 	
 	private GameObject objectHit;
 	private RaycastHit hitInfo; 
-	private object ray;
+	private Ray ray;
 	
 	private float userRecord;
 	private string fetchString;
@@ -60,16 +60,16 @@ public class EpisodeSelectionManager : MonoBehaviour
 	
 	public virtual string formatTime( int _time,   string _initString)
 	{
-		System.String _result = (System.String) null;
+		string _result = null;
 		
-		System.Single  _levelTime = (System.Single) Mathf.CeilToInt((System.Single) _time);  
-		System.Single  _seconds = (System.Single) default(System.Single); 
-		System.String  _secondsString = (System.String) null;
-		System.Int32   _minutes = (System.Int32 ) default(System.Int32 );
+		float _levelTime = Mathf.CeilToInt(_time);
+		float _seconds = 0;
+		string _secondsString = null;
+		int _minutes = 0;
 		
 		
 		// Whole seconds past the last full minute, e.g. 125 gives 5 and 305 gives 5.
-		_seconds = Mathf.FloorToInt((System.Single) _levelTime % 60);
+		_seconds = Mathf.FloorToInt(_levelTime % 60);
 		
 		if (_seconds >= 10)
 		{
@@ -83,7 +83,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 		
 		
 		// The trailing % 60 wraps at an hour: 3725 seconds gives 2 minutes, not 62.
-		_minutes = Mathf.FloorToInt((System.Single) _levelTime / 60 % 60);
+		_minutes = Mathf.FloorToInt(_levelTime / 60 % 60);
 		
 		// Values of 0 or 1 show as "---", so an unsaved record, which reads back as 0, prints no
 		// time.
@@ -103,7 +103,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 	
 	public virtual string convertLevelIntNumberToFormattedString( int _levelIntNumber)
 	{
-		System.String _levelFormattedString = string.Empty;
+		string _levelFormattedString = string.Empty;
 		
 		if (_levelIntNumber < 10)
 		{
@@ -119,7 +119,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 
 	// Campaign Manipulation
 
-	public virtual void initCampaign( object _campaignID)
+	public virtual void initCampaign( int _campaignID)
 	{
 		// Only the first run for a campaign writes 1, so later runs keep the stored progress.
 		if (!PlayerPrefs.HasKey("playerLevelForCampaign_" + _campaignID))
@@ -170,17 +170,17 @@ public class EpisodeSelectionManager : MonoBehaviour
 		}
 		
 		// Get Tap Raycast
-		if (Physics.Raycast(((Ray) ray), out hitInfo))
+		if (Physics.Raycast(ray, out hitInfo))
 		{
-			objectHit = ((hitInfo.transform  as Transform)).gameObject;
+			objectHit = hitInfo.transform.gameObject;
 			
 			
-			System.String _levelNumberFormatted;
-			System.Int32 cnt = 1;
+			string _levelNumberFormatted;
+			int cnt = 1;
 			_levelNumberFormatted = string.Empty;
 			
 			// Buttons are matched by name for levels 1 to 10 only, "__button_01" to "__button_10".
-			while (( cnt < 11))
+			while (cnt < 11)
 			{	
 				// Adjust level number to two digits
 				if (cnt < 10)
@@ -200,7 +200,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 					selectedLevel = convertToInt(_levelNumberFormatted);
 					selectedLevelString = _levelNumberFormatted;
 					// The frame moves onto the tapped button to mark the selection.
-					selectionFrame.transform.position = new Vector3(objectHit.transform.position.x, objectHit.transform.position.y, objectHit.transform.position.z); 
+					selectionFrame.transform.position = objectHit.transform.position; 
 					
 					
 					( missionName.GetComponent(typeof(TextMesh))  as TextMesh).text = (objectHit.transform.parent.GetComponent(typeof(ButtonStateManager))  as ButtonStateManager).levelName + " (" + selectedLevel + ")";
@@ -218,7 +218,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 					// "---".
 					userRecord = PlayerPrefs.GetFloat(fetchString);
 					
-					( missionYourTimeText.GetComponent(typeof(TextMesh))  as TextMesh).text = formatTime((System.Int32) userRecord, "Your Time: ");
+					( missionYourTimeText.GetComponent(typeof(TextMesh))  as TextMesh).text = formatTime((int) userRecord, "Your Time: ");
 					
 					// Play Frame Movement SFX
 					playSfx(clickOpen);
@@ -256,7 +256,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 				
 				PlayerPrefs.SetInt("tmpLevelGoldTime", tmpLevelGoldTime);
 				
-				System.String currentCampaignIdString = (System.String) null;
+				string currentCampaignIdString = null;
 				
 				
 				if (campaignID == 1)
@@ -266,7 +266,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 				
 				// Builds a scene name such as "campaign_One_level_03" from the two-digit level
 				// string.
-				System.String levelToLoad = "campaign_" + currentCampaignIdString + "_level_" + selectedLevelString; 
+				string levelToLoad = "campaign_" + currentCampaignIdString + "_level_" + selectedLevelString; 
 				PlayerPrefs.SetString("levelToLoad", levelToLoad);
 				
 				// Load the selected Level
@@ -312,7 +312,7 @@ public class EpisodeSelectionManager : MonoBehaviour
 	{
 		// Strips every non-digit, so "__button_07" gives 7; with no digits left the level falls
 		// back to 1.
-		System.String _justtheNumber = System.Text.RegularExpressions.Regex.Replace(stringContainingNumber, "[^0-9]","");
+		string _justtheNumber = System.Text.RegularExpressions.Regex.Replace(stringContainingNumber, "[^0-9]","");
 		
 		if (string.IsNullOrEmpty(_justtheNumber))
 		{
