@@ -63,29 +63,23 @@ public class hudManagaer : MonoBehaviour
         float screenRatio = screenWidth / screenHeight;
         if (!(screenRatio > 1.67f) && !(screenRatio <= 1.6f))
         {
-            float orthographicSize = 8.88f;
-            Vector3 vector3 = default(Vector3);
-            vector3 = transform.localPosition;
-            vector3.x = orthographicSize;
-            transform.localPosition = vector3;
+            Vector3 position = transform.localPosition;
+            position.x = 8.88f;
+            transform.localPosition = position;
         }
         else if (!(screenRatio <= 1.67f) && !(screenRatio > 1.78f))
         {
             // Example: 16:9 gives ratio about 1.778, so x = 8.88 + 0.108 * 3.4, about 9.25.
-            float custWidth = 8.88f + (screenRatio - 1.67f) * 3.4f;
-            Vector3 vector = default(Vector3);
-            vector = transform.localPosition;
-            vector.x = custWidth;
-            transform.localPosition = vector;
+            Vector3 position = transform.localPosition;
+            position.x = 8.88f + (screenRatio - 1.67f) * 3.4f;
+            transform.localPosition = position;
         }
         else if (!(screenRatio < 1.5f) && !(screenRatio > 1.6f))
         {
             // Example: 3:2 gives ratio 1.5, so x = 8.88 - 0.17 * 3, about 8.37.
-            float num = 8.88f - (1.67f - screenRatio) * 3f;
-            Vector3 vector2 = default(Vector3);
-            vector2 = transform.localPosition;
-            vector2.x = num;
-            transform.localPosition = vector2;
+            Vector3 position = transform.localPosition;
+            position.x = 8.88f - (1.67f - screenRatio) * 3f;
+            transform.localPosition = position;
         }
     }
 
@@ -152,20 +146,16 @@ public class hudManagaer : MonoBehaviour
         // shown state in shouldStop for the next toggle.
         if (shouldDisplay)
         {
-            float pos = 4f;
-            Vector3 vector = default(Vector3);
-            vector = pauseHolder.transform.localPosition;
-            vector.y = pos;
-            pauseHolder.transform.localPosition = vector;
+            Vector3 position = pauseHolder.transform.localPosition;
+            position.y = 4f;
+            pauseHolder.transform.localPosition = position;
             shouldStop = true;
         }
         else
         {
-            float pos = -5f;
-            Vector3 vector2 = default(Vector3);
-            vector2 = pauseHolder.transform.localPosition;
-            vector2.y = pos;
-            pauseHolder.transform.localPosition = vector2;
+            Vector3 position = pauseHolder.transform.localPosition;
+            position.y = -5f;
+            pauseHolder.transform.localPosition = position;
             shouldStop = false;
         }
     }
@@ -174,8 +164,7 @@ public class hudManagaer : MonoBehaviour
     {
         // Only the first touch is read, and only on the frame it ends; otherwise a left mouse
         // button release is used.
-        bool condition = Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Ended;
-        if (condition)
+        if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Ended)
         {
             ray = Camera.main.ScreenPointToRay(Input.touches[0].position);
         }
@@ -192,7 +181,7 @@ public class hudManagaer : MonoBehaviour
         if (Physics.Raycast(ray, out hitInfo))
         {
             objectHit = hitInfo.transform.gameObject;
-            switch (((string)objectHit.name))
+            switch (objectHit.name)
             {
                 case "_replay":
                     {
@@ -321,16 +310,16 @@ public class hudManagaer : MonoBehaviour
         // rather than freezing.
         Time.timeScale = 0.001f;
         AudioListener.pause = true;
-        AudioListener.volume = (float)0;
+        AudioListener.volume = 0f;
         pausePlane.SetActive(true);
         currentPage = Page.PAUSE;
     }
 
     public virtual void UnPauseGame()
     {
-        Time.timeScale = (float)1;
+        Time.timeScale = 1f;
         AudioListener.pause = false;
-        AudioListener.volume = (float)1;
+        AudioListener.volume = 1f;
         pausePlane.SetActive(false);
         currentPage = Page.PLAY;
     }
@@ -341,7 +330,7 @@ public class hudManagaer : MonoBehaviour
         {
             // Once the game is finished the HUD is pinned to a fixed position, overriding the
             // ratio-based x from Start every frame.
-            transform.localPosition = new Vector3(8.88f, (float)0, 5.14f);
+            transform.localPosition = new Vector3(8.88f, 0f, 5.14f);
         }
     }
 
@@ -356,6 +345,6 @@ public class hudManagaer : MonoBehaviour
 
     public virtual void touchRecolor(GameObject _obj)
     {
-        _obj.GetComponent<Renderer>().material.color = new Color((float)1, (float)0, (float)0, (float)1);
+        _obj.GetComponent<Renderer>().material.color = Color.red;
     }
 }
