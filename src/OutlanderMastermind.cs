@@ -97,7 +97,7 @@ public class outlanderMastermind : MonoBehaviour
 		if (totalOutlanderBase.length < 1) return;
 		
 		int populationToBeat = 0;
-		GameObject target = null;
+		GameObject strongestBase = null;
 		foreach (GameObject outlanderBase in totalOutlanderBase)
 		{
 			// Uses <= so among equal populations the last base in the list is kept; starting from
@@ -105,7 +105,7 @@ public class outlanderMastermind : MonoBehaviour
 			if (populationToBeat <= (outlanderBase.GetComponent(typeof(baseManager)) as baseManager).baseCurrentPopulation)
 			{
 				populationToBeat = (outlanderBase.GetComponent(typeof(baseManager)) as baseManager).baseCurrentPopulation;
-				target = outlanderBase;
+				strongestBase = outlanderBase;
 			}
 		}
 		
@@ -117,7 +117,7 @@ public class outlanderMastermind : MonoBehaviour
 			choosedBaseForAction = totalOutlanderBase[UnityEngine.Random.Range(0, totalOutlanderBase.length)] as GameObject;
 		}
 		else
-			choosedBaseForAction = target;
+			choosedBaseForAction = strongestBase;
 		
 		// Random.Range with int bounds excludes the upper bound, so the index stays valid; the
 		// null check covers a base list holding nulls.
@@ -145,10 +145,8 @@ public class outlanderMastermind : MonoBehaviour
 		outlanderNeighboursPopulation.Clear();
 		destinationBaseToSalute = null;
 		
-		int[] neighbourNodeIDs = choosedBaseForActionsNeighboursNodeID;
-		int i = 0, length = neighbourNodeIDs.Length;
-		for (; i < length; i += 1)
-			choosedBaseForActionsNeighbours.Add(findObjectFromNodeID(neighbourNodeIDs[i]));
+		foreach (int nodeID in choosedBaseForActionsNeighboursNodeID)
+			choosedBaseForActionsNeighbours.Add(findObjectFromNodeID(nodeID));
 		
 		foreach (GameObject neighbour in choosedBaseForActionsNeighbours)
 		{
@@ -188,7 +186,7 @@ public class outlanderMastermind : MonoBehaviour
 		minimumOutlanderPopulation = findMinInArray(outlanderNeighboursPopulation);
 		minimumPlayerPopulation = findMinInArray(playerNeighboursPopulation);
 
-		float roll = UnityEngine.Random.Range((float) 0, (float) 1);
+		float roll = UnityEngine.Random.Range(0f, 1f);
 		
 		if (neutralNeighbours.length > 0)
 		{
@@ -208,8 +206,8 @@ public class outlanderMastermind : MonoBehaviour
 		{
 			// With all friendly populations at zero, >= in findMaxInArray still picks the last
 			// one, so an index of -1 cannot come back here.
-			Vector2 vector2 = findMaxInArray(outlanderNeighboursPopulation);
-			destinationBaseToSalute = outlanderNeighbours[(int)vector2.y] as GameObject;
+			Vector2 maximumOutlanderPopulation = findMaxInArray(outlanderNeighboursPopulation);
+			destinationBaseToSalute = outlanderNeighbours[(int)maximumOutlanderPopulation.y] as GameObject;
 		}
 		
 		if (destinationBaseToSalute == null) return;
@@ -254,31 +252,30 @@ public class outlanderMastermind : MonoBehaviour
 	
 	public virtual void attackOrder(int _attackPower)
 	{
-		string message = "Attack at (" + Time.time + ") with (" + _attackPower + ") Unit";
-		print(message);
+		print("Attack at (" + Time.time + ") with (" + _attackPower + ") Unit");
 		// Returning here spawns no troop and leaves the base population unchanged.
 		if (_attackPower == 0) return;
 		
-		GameObject junkTroop = Instantiate(troops, choosedBaseForAction.transform.position, Quaternion.Euler(new Vector3(0, 0, 0))) as GameObject;
-		(junkTroop.GetComponent(typeof(troopMover)) as troopMover).destination = destinationBaseToSalute.transform;
-		(junkTroop.GetComponent(typeof(troopMover)) as troopMover).startPoint = choosedBaseForAction.transform;
-		(junkTroop.GetComponent(typeof(troopMover)) as troopMover).troopAlliance = troopSide.outlander;
-		(junkTroop.GetComponent(typeof(troopMover)) as troopMover).troopPower = _attackPower;
+		GameObject attackWave = Instantiate(troops, choosedBaseForAction.transform.position, Quaternion.Euler(new Vector3(0, 0, 0))) as GameObject;
+		(attackWave.GetComponent(typeof(troopMover)) as troopMover).destination = destinationBaseToSalute.transform;
+		(attackWave.GetComponent(typeof(troopMover)) as troopMover).startPoint = choosedBaseForAction.transform;
+		(attackWave.GetComponent(typeof(troopMover)) as troopMover).troopAlliance = troopSide.outlander;
+		(attackWave.GetComponent(typeof(troopMover)) as troopMover).troopPower = _attackPower;
 
 		baseType appliance = (choosedBaseForAction.GetComponent(typeof(baseManager)) as baseManager).baseAppliance;
 		// Only ground troops get a path; aerial troops get none here and move twice as fast.
 		if (appliance == baseType.ground)
 		{
-			(junkTroop.GetComponent(typeof(troopMover)) as troopMover).pathToFollow = getPath(destinationBaseToSalute, choosedBaseForAction);
-			junkTroop.name = "OutlanderGroundTroop_" + UnityEngine.Random.Range(1, 10001);
-			(junkTroop.GetComponent(typeof(troopMover)) as troopMover).speed = 1f;
-			(junkTroop.GetComponent(typeof(troopMover)) as troopMover).troopAppliance = troopType.ground;
+			(attackWave.GetComponent(typeof(troopMover)) as troopMover).pathToFollow = getPath(destinationBaseToSalute, choosedBaseForAction);
+			attackWave.name = "OutlanderGroundTroop_" + UnityEngine.Random.Range(1, 10001);
+			(attackWave.GetComponent(typeof(troopMover)) as troopMover).speed = 1f;
+			(attackWave.GetComponent(typeof(troopMover)) as troopMover).troopAppliance = troopType.ground;
 		}
 		else if (appliance == baseType.aerial)
 		{
-			junkTroop.name = "OutlanderAerialTroop_" + UnityEngine.Random.Range(1, 10001);
-			(junkTroop.GetComponent(typeof(troopMover)) as troopMover).speed = 2f;
-			(junkTroop.GetComponent(typeof(troopMover)) as troopMover).troopAppliance = troopType.aerial;
+			attackWave.name = "OutlanderAerialTroop_" + UnityEngine.Random.Range(1, 10001);
+			(attackWave.GetComponent(typeof(troopMover)) as troopMover).speed = 2f;
+			(attackWave.GetComponent(typeof(troopMover)) as troopMover).troopAppliance = troopType.aerial;
 		}
 		
 		(choosedBaseForAction.GetComponent(typeof(baseManager)) as baseManager).baseCurrentPopulation = (choosedBaseForAction.GetComponent(typeof(baseManager)) as baseManager).baseCurrentPopulation - _attackPower;
@@ -317,7 +314,7 @@ public class outlanderMastermind : MonoBehaviour
 			}
 			
 		// Strict < keeps the first of equal minimums.
-		return new Vector2(minimum, (float) index);
+		return new Vector2(minimum, index);
 	}
 	
 	/// <summary>
@@ -335,7 +332,7 @@ public class outlanderMastermind : MonoBehaviour
 				maximum = populations[i];
 				index = i;
 			}
-		return new Vector2(maximum, (float) index);
+		return new Vector2(maximum, index);
 	}
 	
 	/// <summary>

@@ -199,18 +199,16 @@ public class enemyMastermind : MonoBehaviour
 			return;
 		}
 		int _tempPopulation = 0;
-		GameObject _tempChoosedBasePopulcation = null;
-		GameObject _enemyBase;
-		foreach(GameObject _enemyBase_loopVar in enemyMastermind.totalEnemyBase)
+		GameObject _strongestBase = null;
+		foreach(GameObject _enemyBase in enemyMastermind.totalEnemyBase)
 		{
-			_enemyBase = _enemyBase_loopVar;
 			// Uses <= so that, among bases sharing the highest population, the last one in
 			// totalEnemyBase wins, and a base holding 0 still gets picked when every base is
 			// empty.
 			if (_tempPopulation <= _enemyBase.GetComponent<baseManager>().baseCurrentPopulation)
 			{
 				_tempPopulation = _enemyBase.GetComponent<baseManager>().baseCurrentPopulation;
-				_tempChoosedBasePopulcation = _enemyBase;
+				_strongestBase = _enemyBase;
 			}
 
 		}
@@ -223,7 +221,7 @@ public class enemyMastermind : MonoBehaviour
 		}
 		else
 		{
-			choosedBaseForAction = _tempChoosedBasePopulcation;
+			choosedBaseForAction = _strongestBase;
 		}
 
 		if (choosedBaseForAction == null)
