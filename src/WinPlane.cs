@@ -151,8 +151,8 @@ public partial class winPlane : MonoBehaviour {
 		// The true argument includes inactive children, and the parent's own Transform is
 		// included, so the parent toggles too.
 		Component[] targets = _Parent.GetComponentsInChildren(typeof(Transform), true);
-		foreach(Transform ua in targets) {
-			ua.gameObject.SetActive(_Status);
+		foreach(Transform child in targets) {
+			child.gameObject.SetActive(_Status);
 		}
 	}
 
@@ -173,15 +173,15 @@ public partial class winPlane : MonoBehaviour {
 		while (t < 1.0f) {
 			// At 1.25 per second, t reaches 1 in about 0.8 seconds.
 			t += Time.deltaTime * 1.25f;
-			float xXX = Mathf.SmoothStep(_scale.x, 0.2f, t);
-			goldBadge.transform.localScale = new Vector3 (xXX, goldBadge.transform.localScale.y , goldBadge.transform.localScale.z);
-			float zXX = Mathf.SmoothStep(_scale.z, 0.4f, t);
-			goldBadge.transform.localScale = new Vector3 (goldBadge.transform.localScale.x, goldBadge.transform.localScale.y , zXX);
+			float scaleX = Mathf.SmoothStep(_scale.x, 0.2f, t);
+			goldBadge.transform.localScale = new Vector3 (scaleX, goldBadge.transform.localScale.y , goldBadge.transform.localScale.z);
+			float scaleZ = Mathf.SmoothStep(_scale.z, 0.4f, t);
+			goldBadge.transform.localScale = new Vector3 (goldBadge.transform.localScale.x, goldBadge.transform.localScale.y , scaleZ);
 			// Spins the badge from 150 degrees down to 0 while its scale eases toward 0.2 by 0.4.
-			float yXX = Mathf.SmoothStep(150f, 0, t);
+			float angleY = Mathf.SmoothStep(150f, 0, t);
 			Quaternion badgeRotation = goldBadge.transform.localRotation;
 			Vector3 badgeEuler = badgeRotation.eulerAngles;
-			badgeEuler.y = yXX;
+			badgeEuler.y = angleY;
 			badgeRotation.eulerAngles = badgeEuler;
 			goldBadge.transform.localRotation = badgeRotation;
 			// animateOnce keeps the sound and particles to a single burst once the spin drops to

@@ -47,10 +47,10 @@ public class sceneGraph : MonoBehaviour {
 		int recieverNodeID = (_recieverBase.GetComponent("baseManager") as baseManager).nodeID;
 		// Reach is read from the sender only, so a path from A to B does not imply one from B to
 		// A.
-		int[] recieverNodesInReach = (_senderBase.GetComponent("baseManager") as baseManager).nodesInReach;
+		int[] senderNodesInReach = (_senderBase.GetComponent("baseManager") as baseManager).nodesInReach;
 		int doesPathExist = 0;
-		for(int i = 0; i < recieverNodesInReach.Length; i++){
-			if(recieverNodesInReach[i] == recieverNodeID){
+		for(int i = 0; i < senderNodesInReach.Length; i++){
+			if(senderNodesInReach[i] == recieverNodeID){
 				doesPathExist += 1;
 			}
 		}
