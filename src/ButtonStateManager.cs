@@ -4,12 +4,7 @@ using UnityEngine;
 [Serializable]
 public class ButtonStateManager : MonoBehaviour
 {
-    public ButtonStateManager()
-    {
-        useLockSystem = true;
-    }
-
-    private bool useLockSystem;
+    private bool useLockSystem = true;
 
     public int levelGoldTime;
 

@@ -11,10 +11,6 @@ public class InputManager : MonoBehaviour
 	[System.NonSerialized]
 	public static GameObject masterObjectTapped;
 	
-	public InputManager()
-	{
-	}
-	
 	public static bool GetInput(string _targetName)
 	{
 		// Registers a tap on the release frame of the first touch or of the left mouse button.

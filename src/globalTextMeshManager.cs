@@ -7,18 +7,11 @@ public class globalTextMeshManager : MonoBehaviour
 {
 	public Vector3 startingPoint;
 
-	public string textOutput;
+	public string textOutput = " ... Killed in retreat";
 
-	private float startingSize;
+	private float startingSize = 0.035f;
 
-	private float lifetime;
-
-	public globalTextMeshManager()
-	{
-		textOutput = " ... Killed in retreat";
-		startingSize = 0.035f;
-		lifetime = 4f;
-	}
+	private float lifetime = 4f;
 
 	public virtual IEnumerator Start()
 	{

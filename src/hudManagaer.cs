@@ -4,11 +4,6 @@ using UnityEngine;
 [Serializable]
 public class hudManagaer : MonoBehaviour
 {
-    public hudManagaer()
-    {
-        currentPage = Page.PLAY;
-    }
-
     [NonSerialized]
     public static bool soundEnable = true;
 
@@ -24,7 +19,7 @@ public class hudManagaer : MonoBehaviour
 
     public GameObject pauseHolder;
 
-    private Page currentPage;
+    private Page currentPage = Page.PLAY;
 
     private RaycastHit hitInfo;
 
