@@ -611,11 +611,11 @@ public class baseManager : MonoBehaviour
         Transform path = null;
 
         // If several paths match, the last one wins; if none match the result is null.
-        for (var _element = 0; _element < pathsToNodesInReach.Length; _element++)
+        for (var i = 0; i < pathsToNodesInReach.Length; i++)
         {
-            if (((pathManager)pathsToNodesInReach[_element].GetComponent(typeof(pathManager))).fromNodeID == start_id && ((pathManager)pathsToNodesInReach[_element].GetComponent(typeof(pathManager))).toNodeID == end_id)
+            if (((pathManager)pathsToNodesInReach[i].GetComponent(typeof(pathManager))).fromNodeID == start_id && ((pathManager)pathsToNodesInReach[i].GetComponent(typeof(pathManager))).toNodeID == end_id)
             {
-                path = pathsToNodesInReach[_element].transform;
+                path = pathsToNodesInReach[i].transform;
             }//if
         }//for
 

@@ -148,19 +148,19 @@ public class gameManager : MonoBehaviour
         playerTroopsInMove.Clear();
 
 
-        for (var _base = 0; _base < basesInTheScene.Length; _base++)
+        for (var i = 0; i < basesInTheScene.Length; i++)
         {
-            if (((baseManager)basesInTheScene[_base].GetComponent(typeof(baseManager))).baseAlliance == baseSide.captured)
+            if (((baseManager)basesInTheScene[i].GetComponent(typeof(baseManager))).baseAlliance == baseSide.captured)
             {
-                totalPlayerBase.Add(basesInTheScene[_base]);
+                totalPlayerBase.Add(basesInTheScene[i]);
             }
-            else if (((baseManager)basesInTheScene[_base].GetComponent(typeof(baseManager))).baseAlliance == baseSide.enemy)
+            else if (((baseManager)basesInTheScene[i].GetComponent(typeof(baseManager))).baseAlliance == baseSide.enemy)
             {
-                totalEnemyBase.Add(basesInTheScene[_base]);
+                totalEnemyBase.Add(basesInTheScene[i]);
             }
-            else if (((baseManager)basesInTheScene[_base].GetComponent(typeof(baseManager))).baseAlliance == baseSide.outlander)
+            else if (((baseManager)basesInTheScene[i].GetComponent(typeof(baseManager))).baseAlliance == baseSide.outlander)
             {
-                totalOutlanderBase.Add(basesInTheScene[_base]);
+                totalOutlanderBase.Add(basesInTheScene[i]);
             }
         }//for
 
